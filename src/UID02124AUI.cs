@@ -85,7 +85,7 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "ITEM_NO";
 
                     _UID02124AV.ZZPanels["UID02124A", "lookup"] = _UID02124AV.ZZLookup;
-                    _UID02124AV.ZZPanels["UID02124A", "column"] = _UID02124AV.ZZLookup;
+                    _UID02124AV.ZZPanels["UID02124A", "column"] = "";
                 }
             }
             else if (cDefined_Code == "PICKUP")
