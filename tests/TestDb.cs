@@ -73,20 +73,15 @@ namespace UserPanel.Tests
             return oModel;
         }
 
-        public static HttpSessionStateContainer NewSession()
-        {
-            return new HttpSessionStateContainer("s", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
-                HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
-        }
-
         /// <summary>
-        /// The page that UID02124AUI renders for a request with these fields, signed on as u1.
+        /// The page that UID02124AUI renders for a request with these fields in the session, signed on as u1.
         /// </summary>
-        public static string Page(HttpSessionStateContainer oSession, string cFields)
+        public static string Page(SessionStateItemCollection oSession, string cFields)
         {
             StringWriter oWriter = new StringWriter();
             HttpContext oContext = new HttpContext(new HttpRequest("", "http://localhost/UID02124A.aspx", "ZZLOGON_ID=u1&" + cFields), new HttpResponse(oWriter));
-            SessionStateUtility.AddHttpSessionStateToContext(oContext, oSession);
+            SessionStateUtility.AddHttpSessionStateToContext(oContext, new HttpSessionStateContainer("s", oSession, new HttpStaticObjectsCollection(), 20, true,
+                HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
             new UID02124AUI().ProcessRequest(oContext);
             return oWriter.ToString();
         }
