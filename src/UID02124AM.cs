@@ -72,6 +72,7 @@ namespace Ixlelin.UserPanel
                 //-------------ACCESS CONDITION----------------
                 _DataPermission.TABLE_NAME="UOMTBLM";
                 _DataPermission.AccessCondition(objCondition);
+                _DataPermission.TABLE_NAME="PARTBLM";
                 //---------------------------------------------
 
                 objEntityContainer = Trans.RetrieveEntitys(objRetrieveEntity);
@@ -167,7 +168,7 @@ namespace Ixlelin.UserPanel
 
             QueryRows _QueryRows = new QueryRows(this.Trans);
             _QueryRows.CommandText = oZZQLite.SQLStatement;
-            _QueryRows.Top = 10;
+            _QueryRows.Top = objEventArgs.Top;
             _QueryRows.Open();
 
             Wxf _Wxf = new Wxf();
@@ -281,9 +282,9 @@ namespace Ixlelin.UserPanel
                 case "PREV" :    
                     
                     if(zOrderByAsc){                
-					    objCondition.LessThan("ITEM_NO", _Entity.ITEM_NO);
+					    objCondition.LessThan("ITEM_NO", _Entity.P_DATA == "" ? _Entity.ITEM_NO : _Entity.P_DATA);
                     }else{
-					    objCondition.GreaterThan("ITEM_NO", _Entity.ITEM_NO);
+					    objCondition.GreaterThan("ITEM_NO", _Entity.P_DATA == "" ? _Entity.ITEM_NO : _Entity.P_DATA);
                     }
                     
                     _CriteriaRetrieve.OrderBy("ITEM_NO", !zOrderByAsc);
@@ -345,7 +346,7 @@ namespace Ixlelin.UserPanel
                                 
             _DataPermission.AccessCondition(objCondition);  
 
-            if(!Util.IsNullOrEmpty(_Entity.ITEM_NO))
+            if(!Util.IsNullOrEmpty(_Entity.ITEM_NO) && objEventArgs.UDEF_CODE != "NEXT" && objEventArgs.UDEF_CODE != "PREV")
             {
                 objCondition.Equals("ITEM_NO", _Entity.ITEM_NO); 
             }

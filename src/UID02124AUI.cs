@@ -115,8 +115,8 @@ namespace Ixlelin.UserPanel
 
 
 
-            // Whatever the event code, the key used for the retrieve is always the item number
-            // stored under the UID02201A panel.
+            // Whatever the event code, ITEM_NO is always the item number stored under the UID02201A
+            // panel.
             oE.ITEM_NO = _UID02124AV.ZZPanels["UID02201A", "XITEM_NO"];
 
             ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE1 ");
@@ -309,6 +309,7 @@ namespace Ixlelin.UserPanel
             }
             catch (Exception e)
             {
+                _UID02124AV.Exceptions.Add(new LogisticException("UID02124A", "SystemError", ""));
                 ZZTrace.Error(ZFILE_NAME, e);
                 try
                 {

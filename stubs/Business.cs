@@ -94,10 +94,11 @@ namespace Ixlelin.Framework.Business
         }
 
         /// <summary>
-        /// Keeps to the rows whose ZSECURITY_CODEn is each of the user's non-empty codes.
+        /// Keeps to the rows whose ZSECURITY_CODEn is each of the user's non-empty codes for TABLE_NAME.
         /// </summary>
         public void AccessCondition(Condition objCondition)
         {
+            DataAccessRight();
             for (int i = 1; i <= 6; i++)
             {
                 string cCode = ACCESS_AUTH.getValue("SECURITY_CODE" + i);

@@ -80,6 +80,12 @@ namespace UserPanel.Tests
             Assert.Equal("", Logistic(oModel.AddNew(Item("B1"))));
             oModel.Trans.Commit();
             Assert.Equal("EAST 30", TestDb.Exec("SELECT ZSECURITY_CODE1 || ' ' || ZSECURITY_RIGHT FROM PARTBLM WHERE ITEM_NO = 'B1'"));
+
+            TestDb.Exec("INSERT INTO ZZDATARIGHT (LOGON_ID, TABLE_NAME, SECURITY_CODE1) VALUES ('s1', 'UOMTBLM', 'WEST')");
+            TestDb.Exec("UPDATE UOMTBLM SET ZSECURITY_CODE1 = 'WEST' WHERE UOM_CODE = 'PCS'");
+            UID02124AE oE = Item("A2");
+            oE.UOM_CODE = "PCS";
+            Assert.Equal("", Logistic(oModel.Update(oE)));
         }
 
         [Fact]

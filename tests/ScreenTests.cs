@@ -39,6 +39,9 @@ namespace UserPanel.Tests
             Assert.Equal("A1", TestDb.Field(Page("ZZEventArgs=RETRIEVE,FIRST"), "P_DATA"));
             Assert.Equal("A3", TestDb.Field(Page("ZZEventArgs=RETRIEVE,LAST"), "ITEM_NO"));
             Assert.Equal("A2", TestDb.Field(Page("ZZEventArgs=RETRIEVE,NEXT&P_DATA=A1"), "ITEM_NO"));
+            Assert.Equal("A2", TestDb.Field(Page("ZZEventArgs=RETRIEVE,PREV&P_DATA=A3"), "ITEM_NO"));
+            Panels["UID02201A", "XITEM_NO"] = "A1";
+            Assert.Equal("A2", TestDb.Field(Page("ZZEventArgs=RETRIEVE,NEXT"), "ITEM_NO"));
         }
 
         [Fact]
@@ -109,6 +112,7 @@ namespace UserPanel.Tests
             TestDb.Exec("CREATE TRIGGER PARTBLM_FAIL AFTER INSERT ON PARTBLM BEGIN SELECT RAISE(FAIL, 'refused'); END");
             string cPage = Page("ZZEventArgs=ADDNEW,&ITEM_NO=B1&UOM_CODE=PCS");
             Assert.EndsWith("</form></body></html>", cPage);
+            Assert.Contains("<li>UID02124A SystemError </li>", cPage);
             Assert.Equal(0L, TestDb.Exec("SELECT COUNT(*) FROM PARTBLM WHERE ITEM_NO = 'B1'"));
         }
     }
