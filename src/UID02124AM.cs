@@ -243,7 +243,6 @@ namespace Ixlelin.UserPanel
                 return _Entity;
             }
 
-            List<UID02124AE> oEntityLists = new List<UID02124AE>();
             CriteriaRetrieve _CriteriaRetrieve = new CriteriaRetrieve(typeof(PARTBLMEntity));
             _CriteriaRetrieve.Top = objEventArgs.Top;
             objCondition = _CriteriaRetrieve.NewCondition();
@@ -439,9 +438,6 @@ namespace Ixlelin.UserPanel
             }        
 
             PARTBLMEntity _Target = new PARTBLMEntity();
-
-            ZZHDKeyLib _ZZHDKeyLib = new ZZHDKeyLib();
-            _ZZHDKeyLib.Trans = this.Trans;
 
             _Target.ITEM_NO = _Entity.ITEM_NO;
 

@@ -334,7 +334,6 @@ namespace Ixlelin.UserPanel
             _UID02124AV.OnInit(objHttpContext);
 
             DbName = _UID02124AV.DbName;
-            DbName = _UID02124AV.DbName;
 
             ZZEventArgs = _UID02124AV.ZZEventArgs;
             ZZVIEW_STATUS_CODE = _UID02124AV.ZZVIEW_STATUS_CODE;

@@ -26,11 +26,6 @@ namespace Ixlelin.Framework.Business
         public NameValueCollection Data = new NameValueCollection();
     }
 
-    public class ZZHDKeyLib
-    {
-        public StreamContext Trans { get; set; }
-    }
-
     public class ZZDocsPermission
     {
         public string ZZLiveBlock { get; set; }
