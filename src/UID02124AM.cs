@@ -174,10 +174,7 @@ namespace Ixlelin.UserPanel
             Wxf _Wxf = new Wxf();
             _Wxf.XDeclareStart();
 
-            foreach(AttributeMapping oAttribute in  oZZQLite.AttributeMappings){
-                
-                AttributeMapping oAttributeMapping = oAttribute;
-
+            foreach(AttributeMapping oAttributeMapping in  oZZQLite.AttributeMappings){
                 _Wxf.XDeclare(oAttributeMapping);
             }
 
@@ -198,10 +195,8 @@ namespace Ixlelin.UserPanel
 
                 i=0;
 
-                foreach (AttributeMapping oAttribute in  oZZQLite.AttributeMappings)
+                foreach (AttributeMapping oAttributeMapping in  oZZQLite.AttributeMappings)
                 {
-                    AttributeMapping oAttributeMapping = oAttribute;
-
                     objValue = _QueryRows[i];
 
                     _Wxf[oAttributeMapping.Name] = objValue;
@@ -311,7 +306,7 @@ namespace Ixlelin.UserPanel
 
                         if (objEventArgs.Data.Count > 1)
                         {
-                            //-----AutoComplete Mode WIth Multiple Columns---------
+                            //-----AutoComplete Mode With Multiple Columns---------
                             Condition objSubCondition = objCondition.NewCondition();
                             objSubCondition.Expression(columnName, strLookUpData);
                         }
